@@ -1,0 +1,171 @@
+using System; 
+using System.Runtime.InteropServices; 
+using Inventor; 
+using MessageBox = System.Windows.Forms.MessageBox;
+
+namespace MELDERIA.TubePipe
+{
+    [Guid("963308E2-D850-466D-A1C5-503A2E171552")]
+    public partial class AddInServer : ApplicationAddInServer
+    {
+        /// <summary>
+        /// Static so other classes of the add-in can reach the host application. Deactivate
+        /// releases the COM reference and sets it to null.
+        /// </summary>
+        internal static Application inventorApplication;
+        private SelectionDictionary firstButton;
+        private StreamToken secondButton;
+        private UserInterfaceEvents userInterfaceEvents;
+        private RibbonPanel ribbonPanel;
+        private ComboBoxDefinitionSink_OnSelectEventHandler comboBoxSelectHandler;
+        private ComboBoxDefinitionSink_OnSelectEventHandler secondComboBoxSelectHandler;
+        private UserInterfaceEventsSink_OnResetCommandBarsEventHandler resetCommandBarsHandler;
+        private UserInterfaceEventsSink_OnResetEnvironmentsEventHandler resetEnvironmentsHandler;
+        private UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler resetRibbonInterfaceHandler;
+
+        public AddInServer()
+        {
+        }
+
+        /// <summary>
+        /// The host calls this when the add-in unloads. Any failure is shown in a message box and
+        /// not rethrown, so cleanup may stop partway.
+        /// </summary>
+        public void Deactivate()
+        {
+            try
+            {
+                // Handlers are detached before the events object is dropped so the host stops
+                // calling into this instance.
+                userInterfaceEvents.OnResetCommandBars -= resetCommandBarsHandler;
+                userInterfaceEvents.OnResetEnvironments -= resetEnvironmentsHandler;
+                resetCommandBarsHandler = null;
+                resetEnvironmentsHandler = null;
+                userInterfaceEvents = null;
+
+                // ribbonPanel is only set once OnResetRibbonInterface has run without error, so it
+                // can still be null here.
+                if (ribbonPanel != null)
+                {
+                    ribbonPanel.Delete();
+                }
+
+                // The remaining reference count returned here is not used.
+                int e = Marshal.ReleaseComObject(inventorApplication);
+                inventorApplication = null;
+                GC.WaitForPendingFinalizers();
+                GC.Collect();
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.ToString());
+            }
+        }
+
+
+        /// <summary>
+        /// Required by ApplicationAddInServer. No commands are run by ID.
+        /// </summary>
+        public void ExecuteCommand(int CommandID)
+        {
+        }
+
+        /// <summary>
+        /// No automation object is exposed. This always returns null.
+        /// </summary>
+        public object Automation
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Adds both buttons to the first command bar whose internal name matches, then stops. If
+        /// none matches, nothing is added.
+        /// </summary>
+        private void OnResetCommandBars(ObjectsEnumerator commandBars, NameValueMap context)
+        {
+            try
+            {
+                CommandBar commandBar;
+                for (int i = 1; i <= commandBars.Count; i++)
+                {
+                    commandBar = (CommandBar)commandBars[i];
+                    if (commandBar.InternalName != TemplateFactory.DisposeDockingPane(525))
+                    {
+                        continue;
+                    }
+
+
+                    // secondButton goes in before firstButton here, which is the opposite of the
+                    // ribbon order.
+                    CommandBarControl cc = commandBar.Controls.AddButton(secondButton.ViewDialog,
+                        ImageSerializer.DisposeDockingPane(68));
+                    CommandBarControl cf = commandBar.Controls.AddButton(firstButton.ViewDialog, ImageSerializer.DisposeDockingPane(72));
+                    return;
+                }
+            }
+            catch (Exception e)
+            {
+                var result = MessageBox.Show(e.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Only the first environment whose internal name matches gets the command bar.
+        /// </summary>
+        private void OnResetEnvironments(ObjectsEnumerator environments, NameValueMap context)
+        {
+            try
+            {
+                Inventor.Environment environment;
+
+                for (int i = 1; i <= environments.Count; i++)
+                {
+                    environment = (Inventor.Environment)environments[i];
+                    if (environment.InternalName != TemplateFactory.DisposeDockingPane(590))
+                    {
+                        continue;
+                    }
+
+
+                    // The command bar is looked up by the same name that OnResetCommandBars
+                    // matches.
+                    environment.PanelBar.CommandBarList.Add(inventorApplication.UserInterfaceManager.CommandBars[
+                        TemplateFactory.DisposeDockingPane(525)
+                    ]);
+                    return;
+                }
+            }
+            catch (Exception e)
+            {
+                var result = MessageBox.Show(e.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The panel is kept in ribbonPanel so that Deactivate can delete it. A failure leaves the
+        /// panel without its buttons.
+        /// </summary>
+        private void OnResetRibbonInterface(NameValueMap context)
+        {
+            try
+            {
+                RibbonPanels panels = inventorApplication
+                    .UserInterfaceManager.Ribbons[TemplateFactory.DisposeDockingPane(639)]
+                    .RibbonTabs[TemplateFactory.DisposeDockingPane(648)].RibbonPanels;
+                ribbonPanel = panels.Add(TemplateFactory.DisposeDockingPane(263), TemplateFactory.DisposeDockingPane(407),
+                    TemplateFactory.DisposeDockingPane(448), "", ImageSerializer.DisposeDockingPane(88) != 0);
+                CommandControls l = ribbonPanel.CommandControls;
+                // firstButton is added before secondButton, which sets their order on the panel.
+                CommandControl cb1 = l.AddButton(firstButton.ViewDialog, ImageSerializer.DisposeDockingPane(92) != 0,
+                    ImageSerializer.DisposeDockingPane(96) != 0, "", ImageSerializer.DisposeDockingPane(100) != 0);
+                CommandControl cb2 = l.AddButton(secondButton.ViewDialog, ImageSerializer.DisposeDockingPane(104) != 0,
+                    ImageSerializer.DisposeDockingPane(108) != 0, "", ImageSerializer.DisposeDockingPane(112) != 0);
+            }
+            catch (Exception e)
+            {
+                System.Windows.Forms.DialogResult result = MessageBox.Show(e.ToString());
+            }
+        }
+    }
+}
