@@ -28,6 +28,38 @@ namespace MELDERIA.TubePipe
         }
 
         /// <summary>
+        /// The host calls this when it loads the add-in. A failure reaches the host, which reports
+        /// that the add-in failed to load. The ribbon panel is built on the first load only.
+        /// </summary>
+        public void Activate(ApplicationAddInSite addInSiteObject, bool firstTime)
+        {
+            inventorApplication = addInSiteObject.Application;
+            DockingPaneOptions.InventorApplication = inventorApplication;
+
+            // Both commands are registered under the add-in's own Guid.
+            string clientId = typeof(AddInServer).GUID.ToString("B").ToUpper();
+            firstButton = new SelectionDictionary("Bend Table", "MELDERIA.TubePipe.BendTable", CommandTypesEnum.kNonShapeEditCmdType,
+                clientId, "Puts a bend table of the pipes on the active sheet", "Bend table", LineInfo.NewPipeModule, LineInfo.NewPipeModule,
+                ButtonDisplayEnum.kAlwaysDisplayText);
+            secondButton = new StreamToken("Settings", "MELDERIA.TubePipe.Settings", CommandTypesEnum.kNonShapeEditCmdType,
+                clientId, "Chooses the bend table type", "Bend table settings", LineInfo.NewSettings1, LineInfo.NewSettings1,
+                ButtonDisplayEnum.kAlwaysDisplayText);
+
+            userInterfaceEvents = inventorApplication.UserInterfaceManager.UserInterfaceEvents;
+            resetCommandBarsHandler = new UserInterfaceEventsSink_OnResetCommandBarsEventHandler(OnResetCommandBars);
+            userInterfaceEvents.OnResetCommandBars += resetCommandBarsHandler;
+            resetEnvironmentsHandler = new UserInterfaceEventsSink_OnResetEnvironmentsEventHandler(OnResetEnvironments);
+            userInterfaceEvents.OnResetEnvironments += resetEnvironmentsHandler;
+            resetRibbonInterfaceHandler = new UserInterfaceEventsSink_OnResetRibbonInterfaceEventHandler(OnResetRibbonInterface);
+            userInterfaceEvents.OnResetRibbonInterface += resetRibbonInterfaceHandler;
+
+            if (firstTime)
+            {
+                OnResetRibbonInterface(null);
+            }
+        }
+
+        /// <summary>
         /// The host calls this when the add-in unloads. Any failure is shown in a message box and
         /// not rethrown, so cleanup may stop partway.
         /// </summary>
@@ -90,7 +122,7 @@ namespace MELDERIA.TubePipe
                 for (int i = 1; i <= commandBars.Count; i++)
                 {
                     commandBar = (CommandBar)commandBars[i];
-                    if (commandBar.InternalName != TemplateFactory.DisposeDockingPane(525))
+                    if (commandBar.InternalName != TemplateFactory.GetString(525))
                     {
                         continue;
                     }
@@ -98,9 +130,9 @@ namespace MELDERIA.TubePipe
 
                     // secondButton goes in before firstButton here, which is the opposite of the
                     // ribbon order.
-                    CommandBarControl cc = commandBar.Controls.AddButton(secondButton.ViewDialog,
-                        ImageSerializer.DisposeDockingPane(68));
-                    CommandBarControl cf = commandBar.Controls.AddButton(firstButton.ViewDialog, ImageSerializer.DisposeDockingPane(72));
+                    CommandBarControl cc = commandBar.Controls.AddButton(secondButton.ButtonDefinition,
+                        ImageSerializer.GetInt32(68));
+                    CommandBarControl cf = commandBar.Controls.AddButton(firstButton.ButtonDefinition, ImageSerializer.GetInt32(72));
                     return;
                 }
             }
@@ -122,7 +154,7 @@ namespace MELDERIA.TubePipe
                 for (int i = 1; i <= environments.Count; i++)
                 {
                     environment = (Inventor.Environment)environments[i];
-                    if (environment.InternalName != TemplateFactory.DisposeDockingPane(590))
+                    if (environment.InternalName != TemplateFactory.GetString(590))
                     {
                         continue;
                     }
@@ -131,7 +163,7 @@ namespace MELDERIA.TubePipe
                     // The command bar is looked up by the same name that OnResetCommandBars
                     // matches.
                     environment.PanelBar.CommandBarList.Add(inventorApplication.UserInterfaceManager.CommandBars[
-                        TemplateFactory.DisposeDockingPane(525)
+                        TemplateFactory.GetString(525)
                     ]);
                     return;
                 }
@@ -151,16 +183,16 @@ namespace MELDERIA.TubePipe
             try
             {
                 RibbonPanels panels = inventorApplication
-                    .UserInterfaceManager.Ribbons[TemplateFactory.DisposeDockingPane(639)]
-                    .RibbonTabs[TemplateFactory.DisposeDockingPane(648)].RibbonPanels;
-                ribbonPanel = panels.Add(TemplateFactory.DisposeDockingPane(263), TemplateFactory.DisposeDockingPane(407),
-                    TemplateFactory.DisposeDockingPane(448), "", ImageSerializer.DisposeDockingPane(88) != 0);
+                    .UserInterfaceManager.Ribbons[TemplateFactory.GetString(639)]
+                    .RibbonTabs[TemplateFactory.GetString(648)].RibbonPanels;
+                ribbonPanel = panels.Add(TemplateFactory.GetString(263), TemplateFactory.GetString(407),
+                    TemplateFactory.GetString(448), "", ImageSerializer.GetInt32(88) != 0);
                 CommandControls l = ribbonPanel.CommandControls;
                 // firstButton is added before secondButton, which sets their order on the panel.
-                CommandControl cb1 = l.AddButton(firstButton.ViewDialog, ImageSerializer.DisposeDockingPane(92) != 0,
-                    ImageSerializer.DisposeDockingPane(96) != 0, "", ImageSerializer.DisposeDockingPane(100) != 0);
-                CommandControl cb2 = l.AddButton(secondButton.ViewDialog, ImageSerializer.DisposeDockingPane(104) != 0,
-                    ImageSerializer.DisposeDockingPane(108) != 0, "", ImageSerializer.DisposeDockingPane(112) != 0);
+                CommandControl cb1 = l.AddButton(firstButton.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
+                    ImageSerializer.GetInt32(96) != 0, "", ImageSerializer.GetInt32(100) != 0);
+                CommandControl cb2 = l.AddButton(secondButton.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
+                    ImageSerializer.GetInt32(108) != 0, "", ImageSerializer.GetInt32(112) != 0);
             }
             catch (Exception e)
             {

@@ -1,4 +1,5 @@
 using Inventor;
+using MELDERIA.TubePipe.Utils;
 
 namespace MELDERIA.TubePipe
 {
@@ -10,6 +11,29 @@ namespace MELDERIA.TubePipe
         private static Application _inventorApplication;
         private ButtonDefinition _buttonDefinition;
         private ButtonDefinitionSink_OnExecuteEventHandler buttonDefinition_OnExecute_Handler;
+
+        /// <summary>
+        /// Creates the button with both icons, each turned into an IPictureDisp first.
+        /// </summary>
+        protected DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType)
+            : this(displayName, internalName, commandType, clientId, description, tooltip, (object)ImageToPictureConverter.Convert(standardIcon), ImageToPictureConverter.Convert(largeIcon), buttonDisplayType)
+        {
+        }
+
+        protected DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType)
+            : this(displayName, internalName, commandType, clientId, description, tooltip, System.Type.Missing, System.Type.Missing, buttonDisplayType)
+        {
+        }
+
+        /// <summary>
+        /// A click on the button runs the derived command.
+        /// </summary>
+        private DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, object standardIcon, object largeIcon, ButtonDisplayEnum buttonDisplayType)
+        {
+            _buttonDefinition = InventorApplication.CommandManager.ControlDefinitions.AddButtonDefinition(displayName, internalName, commandType, clientId, description, tooltip, standardIcon, largeIcon, buttonDisplayType);
+            buttonDefinition_OnExecute_Handler = new ButtonDefinitionSink_OnExecuteEventHandler(buttonDefinition_OnExecute);
+            _buttonDefinition.OnExecute += buttonDefinition_OnExecute_Handler;
+        }
 
         /// <summary>
         /// Each derived command supplies what its toolbar button does when clicked.

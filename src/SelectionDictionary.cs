@@ -1,4 +1,9 @@
 using Inventor;
+using MELDERIA.TubePipe.Models;
+using MELDERIA.TubePipe.Services;
+using MELDERIA.TubePipe.Tables;
+using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace MELDERIA.TubePipe
@@ -18,6 +23,35 @@ namespace MELDERIA.TubePipe
         /// </summary>
         public SelectionDictionary(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType) : base(displayName, internalName, commandType, clientId, description, tooltip, buttonDisplayType)
         {
+        }
+
+        /// <summary>
+        /// Puts the bend table of the saved type on the active drawing. With no saved settings it is
+        /// the standard table with absolute coordinates. Any exception is shown in a message box
+        /// and does not propagate into the host.
+        /// </summary>
+        protected override void buttonDefinition_OnExecute(NameValueMap Context)
+        {
+            try
+            {
+                DrawingDocument drawing = (DrawingDocument)InventorApplication.ActiveDocument;
+                SettingsM settings = ExportImportService.ImportSettingsJSON() ?? new SettingsM();
+                List<Pipe> pipes = new BendDataCalculatorService().CollectBendData(drawing);
+
+                // The second of SettingsVM's table types is the XYZ table.
+                TableCreator tableCreator = settings.TableType == TemplateFactory.GetString(774)
+                    ? new XYZTableCreator()
+                    : new StandardTableCreator();
+
+                if (!tableCreator.Export(pipes, out string errorMessage, drawing, settings.UseZeroCoordinates))
+                {
+                    MessageBox.Show(errorMessage);
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult result = MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace MELDERIA.TubePipe
             //Catch any excepctions
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message + Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                DialogResult result = MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

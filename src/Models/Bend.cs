@@ -185,9 +185,9 @@ namespace MELDERIA.TubePipe.Models
         {
             _lineSegments = new List<LineSegment>();
 
-            // AddInServer._application must be set before any Bend is created. The Z axis is the
+            // AddInServer.inventorApplication must be set before any Bend is created. The Z axis is the
             // reference for the absolute rotation.
-            _utemp = AddInServer._application.TransientGeometry.CreateUnitVector(0, 0, 1);
+            _utemp = AddInServer.inventorApplication.TransientGeometry.CreateUnitVector(0, 0, 1);
         }
 
         /// <summary>

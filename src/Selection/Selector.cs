@@ -71,6 +71,61 @@ namespace MELDERIA.TubePipe.Selection
 
         #endregion Public Methods
 
+        #region Selection
+
+        /// <summary>
+        /// Returns the first selected entity, or null when nothing was selected.
+        /// </summary>
+        private object GetFirstSelection(IList<SelectionFilterEnum> SelectionFilters, string statusbarText)
+        {
+            ObjectsEnumerator selectedEntities = Select(SelectionFilters, statusbarText);
+
+            return selectedEntities.Count > 0 ? selectedEntities[1] : null;
+        }
+
+        /// <summary>
+        /// Multiple selection: Ctrl keeps the selection open and Return reopens it.
+        /// </summary>
+        private ObjectsEnumerator GetSelections(IList<SelectionFilterEnum> SelectionFilters, string statusbarText)
+        {
+            _resultEvaluation = true;
+
+            return Select(SelectionFilters, statusbarText);
+        }
+
+        /// <summary>
+        /// Runs the interaction and pumps the host's events until the wait ends.
+        /// </summary>
+        private ObjectsEnumerator Select(IList<SelectionFilterEnum> SelectionFilters, string statusbarText)
+        {
+            InteractionEvents interactionEvents = _application.CommandManager.CreateInteractionEvents();
+
+            foreach (SelectionFilterEnum selectionFilter in SelectionFilters)
+            {
+                interactionEvents.SelectEvents.AddSelectionFilter(selectionFilter);
+            }
+
+            interactionEvents.SelectEvents.OnPreSelect += _interactionEvents_OnPreSelect;
+            interactionEvents.SelectEvents.OnSelect += _interactionEvents_OnSelect;
+            interactionEvents.MouseEvents.OnMouseClick += _interactionEvents_OnClick;
+            interactionEvents.KeyboardEvents.OnKeyDown += _interactionEvents_OnKeyDown;
+            interactionEvents.OnTerminate += _interactionEvents_OnTerminate;
+
+            Initialize(interactionEvents, statusbarText);
+
+            while (!_stopWaiting)
+            {
+                _application.UserInterfaceManager.DoEvents();
+            }
+
+            ObjectsEnumerator selectedEntities = interactionEvents.SelectEvents.SelectedEntities;
+            Release(interactionEvents);
+
+            return selectedEntities;
+        }
+
+        #endregion Selection
+
         #region Events
 
         /// <summary>

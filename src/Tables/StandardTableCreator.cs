@@ -56,7 +56,7 @@ namespace MELDERIA.TubePipe.Tables
                 y = document.ActiveSheet.Height;
             }
 
-            Point2d point = AddInServer.generatorSet.TransientGeometry.CreatePoint2d(x, y);
+            Point2d point = AddInServer.inventorApplication.TransientGeometry.CreatePoint2d(x, y);
             List<string> dataRows = BuildCells(pipes, out int rows);
 
             // Rows are counted separately from cells, so a mismatch means BuildCells and
@@ -134,6 +134,12 @@ namespace MELDERIA.TubePipe.Tables
         }
 
         public StandardTableCreator() { }
+
+        /// <summary>
+        /// The standard table has no coordinates, so UseZeroCoords is not used.
+        /// </summary>
+        public override bool Export(List<Pipe> pipes, out string errorMessage, DrawingDocument document, bool UseZeroCoords = false) =>
+            Export(() => CreateOrUpdateTable(pipes, document), out errorMessage);
 
         /// <summary>
         /// ColumnTitles is passed by ref to CustomTables.Add, so it has to be a field and cannot be

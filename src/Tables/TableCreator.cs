@@ -1,6 +1,7 @@
 using Inventor;
 using MELDERIA.TubePipe;
 using MELDERIA.TubePipe.Models;
+using System;
 using System.Collections.Generic;
 
 
@@ -13,5 +14,23 @@ namespace MELDERIA.TubePipe.Tables
     public abstract class TableCreator
     {
         public abstract bool Export(List<Pipe> pipes, out string errorMessage, DrawingDocument document, bool UseZeroCoords = false);
+
+        /// <summary>
+        /// Returns what createOrUpdateTable returns, with an empty errorMessage. An exception's
+        /// message goes into errorMessage instead, and the result is false.
+        /// </summary>
+        protected static bool Export(Func<bool> createOrUpdateTable, out string errorMessage)
+        {
+            errorMessage = string.Empty;
+            try
+            {
+                return createOrUpdateTable();
+            }
+            catch (Exception ex)
+            {
+                errorMessage = ex.Message;
+                return false;
+            }
+        }
     }
 }

@@ -61,7 +61,7 @@ namespace MELDERIA.TubePipe.Tables
                 y = document.ActiveSheet.Height;
             }
 
-            Point2d point = AddInServer.generatorSet.TransientGeometry.CreatePoint2d(x, y);
+            Point2d point = AddInServer.inventorApplication.TransientGeometry.CreatePoint2d(x, y);
             List<string> dataRows = BuildCells(pipes, out int rows);
 
             if (rows != dataRows.Count / XYZTableCreator.ColumnTitles.Length)
@@ -195,6 +195,9 @@ namespace MELDERIA.TubePipe.Tables
         public XYZTableCreator()
         {
         }
+
+        public override bool Export(List<Pipe> pipes, out string errorMessage, DrawingDocument document, bool UseZeroCoords = false) =>
+            Export(() => CreateOrUpdateTable(TableTitle, pipes, document, UseZeroCoords), out errorMessage);
 
         private static double RoundAndScale(double value) => Math.Round(value, ImageSerializer.GetInt32(473)) * ImageSerializer.GetDouble(477);
 

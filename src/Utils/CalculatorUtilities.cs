@@ -9,6 +9,6 @@ namespace MELDERIA.TubePipe.Utils
         /// to 15, or Math.Round throws.
         /// </summary>
         public static double InDegrees(double radians, int decimals) =>
-            Math.Round(radians / ImageSerializer.br(180) * ImageSerializer.br(188), decimals);
+            Math.Round(radians / ImageSerializer.GetDouble(180) * ImageSerializer.GetDouble(188), decimals);
     }
 }

@@ -29,13 +29,13 @@ namespace MELDERIA.TubePipe.Utils
                 // Exactly one wire is accepted. Inventor collections start at 1, hence wires[1].
                 if (wires.Count != 1)
                 {
-                    throw new ApplicationException(TemplateFactory.DisposeDockingPane(1032));
+                    throw new ApplicationException(TemplateFactory.GetString(1032));
                 }
 
                 Edges edges = wires[1].Edges;
                 if (edges.Count == 0)
                 {
-                    throw new ApplicationException(TemplateFactory.DisposeDockingPane(1155));
+                    throw new ApplicationException(TemplateFactory.GetString(1155));
                 }
 
                 IEnumerator edgeEnumerator = edges.GetEnumerator();
@@ -59,7 +59,7 @@ namespace MELDERIA.TubePipe.Utils
         {
             if (profile == null)
             {
-                throw new ApplicationException(TemplateFactory.DisposeDockingPane(1238));
+                throw new ApplicationException(TemplateFactory.GetString(1238));
             }
 
             Dictionary<double, Circle> dictionary = new Dictionary<double, Circle>();
@@ -76,7 +76,7 @@ namespace MELDERIA.TubePipe.Utils
                             Edge edge = (Edge)enumerator2.Current;
                             if (edge.GeometryType != CurveEntityTypeEnum.kCircleCurve)
                             {
-                                throw new ApplicationException(TemplateFactory.DisposeDockingPane(1273));
+                                throw new ApplicationException(TemplateFactory.GetString(1273));
                             }
 
                             Circle circle = edge.Geometry as Circle;
@@ -107,7 +107,7 @@ namespace MELDERIA.TubePipe.Utils
 
             if (dictionary.Count < 2 || dictionary.Count > 3)
             {
-                throw new ApplicationException(TemplateFactory.DisposeDockingPane(1388));
+                throw new ApplicationException(TemplateFactory.GetString(1388));
             }
         }
     }

@@ -21,7 +21,7 @@ namespace MELDERIA.TubePipe.Utils
 
         public static bool CheckForFenlatraPipeTable()
         {
-            return ((Document)AddInServer.generatorSet.ActiveDocument).PropertySets[TemplateFactory.GetString(1425)].Cast<Property>().Any((property) => property.Name.ToLower() == TemplateFactory.GetString(1502).ToLower());
+            return ((Document)AddInServer.inventorApplication.ActiveDocument).PropertySets[TemplateFactory.GetString(1425)].Cast<Property>().Any((property) => property.Name.ToLower() == TemplateFactory.GetString(1502).ToLower());
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace MELDERIA.TubePipe.Utils
         /// </summary>
         public static List<Pipe> SelectPipe(List<Pipe> pipes, bool update)
         {
-            PropertySet properties = ((Document)AddInServer.generatorSet.ActiveDocument).PropertySets[TemplateFactory.GetString(1425)];
+            PropertySet properties = ((Document)AddInServer.inventorApplication.ActiveDocument).PropertySets[TemplateFactory.GetString(1425)];
             bool selectionStored;
 
             if (update)

@@ -27,7 +27,7 @@ namespace MELDERIA.TubePipe.ViewModel
             if (Pipes.Count == 1)
             {
                 SelectedPipe = Pipes[0];
-                OnPropertyChanged(TemplateFactory.DisposeDockingPane(868));
+                OnPropertyChanged(TemplateFactory.GetString(868));
             }
         }
 

@@ -25,8 +25,8 @@ namespace MELDERIA.TubePipe.ViewModel
             // UpdateSelectedTableImage shows the standard image only for it.
             TableTypes = new ObservableCollection<string>
             {
-                TemplateFactory.DisposeDockingPane(959),
-                TemplateFactory.DisposeDockingPane(774)
+                TemplateFactory.GetString(959),
+                TemplateFactory.GetString(774)
             };
             if (settingsM != null)
             {
@@ -46,8 +46,8 @@ namespace MELDERIA.TubePipe.ViewModel
                 TableType = TableTypes[0];
             }
 
-            OnPropertyChanged(TemplateFactory.DisposeDockingPane(976));
-            OnPropertyChanged(TemplateFactory.DisposeDockingPane(995));
+            OnPropertyChanged(TemplateFactory.GetString(976));
+            OnPropertyChanged(TemplateFactory.GetString(995));
         }
 
 
@@ -60,8 +60,8 @@ namespace MELDERIA.TubePipe.ViewModel
             {
                 tableType = value;
                 UpdateSelectedTableImage();
-                OnPropertyChanged(TemplateFactory.DisposeDockingPane(893));
-                OnPropertyChanged(TemplateFactory.DisposeDockingPane(930));
+                OnPropertyChanged(TemplateFactory.GetString(893));
+                OnPropertyChanged(TemplateFactory.GetString(930));
             }
         }
 
@@ -77,7 +77,7 @@ namespace MELDERIA.TubePipe.ViewModel
         /// True only for the second entry of TableTypes. It reads the field, so it follows every
         /// TableType change.
         /// </summary>
-        public bool UseZeroEnabled => tableType == TemplateFactory.DisposeDockingPane(774);
+        public bool UseZeroEnabled => tableType == TemplateFactory.GetString(774);
 
 
         public ImageSource SelectedTableImage
@@ -111,7 +111,7 @@ namespace MELDERIA.TubePipe.ViewModel
         /// </summary>
         private void UpdateSelectedTableImage()
         {
-            if (TableType == TemplateFactory.DisposeDockingPane(959))
+            if (TableType == TemplateFactory.GetString(959))
             {
                 SelectedTableImage = BitmapImageHelper.ToBitmapImage(LineInfo.Standard1);
             }

@@ -1,4 +1,6 @@
 using System.Windows;
+using MELDERIA.TubePipe.Models;
+using MELDERIA.TubePipe.Services;
 using MELDERIA.TubePipe.ViewModel;
 
 namespace MELDERIA.TubePipe.Views
@@ -23,6 +25,15 @@ namespace MELDERIA.TubePipe.Views
             // Inicializa el ViewModel
             _Model = new SettingsVM();
             DataContext = _Model;
+        }
+
+        /// <summary>
+        /// Saves what the dialog shows, then closes.
+        /// </summary>
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            ExportImportService.ExportSettingsJSON(new SettingsM { TableType = _Model.TableType, UseZeroCoordinates = _Model.UseZeroCoordinates });
+            DialogResult = true;
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
