@@ -1,5 +1,6 @@
 // Stand-in for the part of Autodesk Inventor's API that the add-in calls: the edges, sketches and
 // sweep features of a part, built by the host's side and read by the add-in.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Inventor
@@ -50,6 +51,11 @@ namespace Inventor
         public Wires(params Wire[] wires) : base(wires)
         {
         }
+
+        /// <summary>
+        /// The geometry of every edge, wire by wire.
+        /// </summary>
+        internal IEnumerable<object> Curves => this.Cast<Wire>().SelectMany(wire => wire.Edges.Cast<Edge>()).Select(edge => edge.Geometry);
     }
 
     public class Path
@@ -103,8 +109,7 @@ namespace Inventor
     {
         internal RegionProperties(Profile profile)
         {
-            Circle[] circles = profile.Wires.Cast<Wire>().SelectMany(wire => wire.Edges.Cast<Edge>())
-                .Select(edge => edge.Geometry).OfType<Circle>().ToArray();
+            Circle[] circles = profile.Wires.Curves.OfType<Circle>().ToArray();
             Centroid = new Point2d(circles.Average(circle => circle.Center.X), circles.Average(circle => circle.Center.Y));
         }
 
@@ -137,8 +142,7 @@ namespace Inventor
         /// The curves that the point follows along the path. Only a profile centred on the path is
         /// supported, the tube case: the point then follows the path's own curves.
         /// </summary>
-        public ObjectsEnumerator GetTruePath(Path path, Point point) => new ObjectsEnumerator(
-            path.Wires.Cast<Wire>().SelectMany(wire => wire.Edges.Cast<Edge>()).Select(edge => edge.Geometry).ToArray());
+        public ObjectsEnumerator GetTruePath(Path path, Point point) => new ObjectsEnumerator(path.Wires.Curves.ToArray());
     }
 
     public class PartFeatures
