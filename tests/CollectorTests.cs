@@ -86,14 +86,15 @@ public class CollectorTests
     public void Bends_RotateFromTheZAxis_OrRelativeToThePreviousBend()
     {
         IEnumerator edges = new Edges(Line(0, 0, 10, 0), Arc(new UnitVector(0, 1, 1)), Line(0, 0, 10, 0),
-            Arc(new UnitVector(1, 0, 0)), Line(0, 0, 10, 0)).GetEnumerator();
+            Arc(new UnitVector(1, 0, 0)), Line(0, 0, 10, 0), Arc(new UnitVector(0, 0, 1)), Line(0, 0, 10, 0)).GetEnumerator();
         List<Bend> bends = new List<Bend>();
         Bend.EvaluatePathGeometryEdges(ref edges, ref bends);
 
-        Assert.Equal(new[] { "1", "2" }, bends.Select(bend => bend.BendId));
-        Assert.Equal(Rounded(Math.PI / 4, Math.PI / 4), Rounded(bends.Select(bend => bend.Rotation).ToArray()));
+        Assert.Equal(new[] { "1", "2", "3" }, bends.Select(bend => bend.BendId));
+        // Each bend is relative to the previous bend's absolute rotation.
+        Assert.Equal(Rounded(Math.PI / 4, Math.PI / 4, Math.PI / 2), Rounded(bends.Select(bend => bend.Rotation).ToArray()));
         bends.ForEach(bend => bend.RotationIsRelative = false);
-        Assert.Equal(Rounded(Math.PI / 4, Math.PI / 2), Rounded(bends.Select(bend => bend.Rotation).ToArray()));
+        Assert.Equal(Rounded(Math.PI / 4, Math.PI / 2, 0), Rounded(bends.Select(bend => bend.Rotation).ToArray()));
     }
 
     [Fact]

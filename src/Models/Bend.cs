@@ -392,14 +392,13 @@ namespace MELDERIA.TubePipe.Models
             {
                 UnitVector uv = _arc3d.Normal;
                 // Absolute rotation is the angle from the Z axis to the arc normal. Relative
-                // rotation is the absolute difference from the previous bend's cached _rotate.
-                // That value is set only once the previous Rotation has been read, so read
-                // Rotation in bend order. Id 0 with relative rotation always returns pi/2.
+                // rotation is the absolute difference from the previous bend's absolute rotation,
+                // taken from its arc normal. Id 0 with relative rotation always returns pi/2.
                 _rotate = _utemp.AngleTo(uv);
 
                 if(_rotationIsRelative && _prevBend != null)
                 {
-                    _rotate = Math.Abs(_rotate - _prevBend._rotate);
+                    _rotate = Math.Abs(_rotate - _utemp.AngleTo(_prevBend._arc3d.Normal));
                 }
             }
 

@@ -94,7 +94,7 @@ namespace MELDERIA.TubePipe.Tables
         /// Flattens pipes into a row-major cell list with one row per bend. The pipe name fills the
         /// first column of the pipe's first bend row, and later bend rows get an empty cell there.
         /// Every row then has six cells: name or blank, id, feed, rotation, angle, radius. A pipe
-        /// with no bends still adds its name cell, which breaks the row check.
+        /// with no bends has no row, so it adds no name cell either.
         /// </summary>
         private static List<string> BuildCells(List<Pipe> pipes, out int rowCount)
         {
@@ -107,7 +107,8 @@ namespace MELDERIA.TubePipe.Tables
 
                 // Only bends add rows; pipes get no header or separator row of their own.
                 rowCount += pipe.Bends.Count;
-                cells.Add(pipe.Name);
+                if (pipe.Bends.Count > 0)
+                    cells.Add(pipe.Name);
                 pipe.Bends.ForEach((bend) =>
                 {
                     if (isFirstBend)
