@@ -13,8 +13,8 @@ namespace MELDERIA.TubePipe
         /// releases the COM reference and sets it to null.
         /// </summary>
         internal static Application inventorApplication;
-        private SelectionDictionary firstButton;
-        private StreamToken secondButton;
+        private BendTableCommand bendTableCommand;
+        private SettingsCommand settingsCommand;
         private UserInterfaceEvents userInterfaceEvents;
         private RibbonPanel ribbonPanel;
         private ComboBoxDefinitionSink_OnSelectEventHandler comboBoxSelectHandler;
@@ -34,14 +34,14 @@ namespace MELDERIA.TubePipe
         public void Activate(ApplicationAddInSite addInSiteObject, bool firstTime)
         {
             inventorApplication = addInSiteObject.Application;
-            DockingPaneOptions.InventorApplication = inventorApplication;
+            ButtonCommand.InventorApplication = inventorApplication;
 
             // Both commands are registered under the add-in's own Guid.
             string clientId = typeof(AddInServer).GUID.ToString("B").ToUpper();
-            firstButton = new SelectionDictionary("Bend Table", "MELDERIA.TubePipe.BendTable", CommandTypesEnum.kNonShapeEditCmdType,
+            bendTableCommand = new BendTableCommand("Bend Table", "MELDERIA.TubePipe.BendTable", CommandTypesEnum.kNonShapeEditCmdType,
                 clientId, "Puts a bend table of the pipes on the active sheet", "Bend table", LineInfo.NewPipeModule, LineInfo.NewPipeModule,
                 ButtonDisplayEnum.kAlwaysDisplayText);
-            secondButton = new StreamToken("Settings", "MELDERIA.TubePipe.Settings", CommandTypesEnum.kNonShapeEditCmdType,
+            settingsCommand = new SettingsCommand("Settings", "MELDERIA.TubePipe.Settings", CommandTypesEnum.kNonShapeEditCmdType,
                 clientId, "Chooses the bend table type", "Bend table settings", LineInfo.NewSettings1, LineInfo.NewSettings1,
                 ButtonDisplayEnum.kAlwaysDisplayText);
 
@@ -128,11 +128,11 @@ namespace MELDERIA.TubePipe
                     }
 
 
-                    // secondButton goes in before firstButton here, which is the opposite of the
-                    // ribbon order.
-                    CommandBarControl cc = commandBar.Controls.AddButton(secondButton.ButtonDefinition,
+                    // settingsCommand goes in before bendTableCommand here, which is the opposite
+                    // of the ribbon order.
+                    CommandBarControl cc = commandBar.Controls.AddButton(settingsCommand.ButtonDefinition,
                         ImageSerializer.GetInt32(68));
-                    CommandBarControl cf = commandBar.Controls.AddButton(firstButton.ButtonDefinition, ImageSerializer.GetInt32(72));
+                    CommandBarControl cf = commandBar.Controls.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(72));
                     return;
                 }
             }
@@ -188,10 +188,10 @@ namespace MELDERIA.TubePipe
                 ribbonPanel = panels.Add(TemplateFactory.GetString(263), TemplateFactory.GetString(407),
                     TemplateFactory.GetString(448), "", ImageSerializer.GetInt32(88) != 0);
                 CommandControls l = ribbonPanel.CommandControls;
-                // firstButton is added before secondButton, which sets their order on the panel.
-                CommandControl cb1 = l.AddButton(firstButton.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
+                // bendTableCommand is added before settingsCommand, which sets their order on the panel.
+                CommandControl cb1 = l.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
                     ImageSerializer.GetInt32(96) != 0, "", ImageSerializer.GetInt32(100) != 0);
-                CommandControl cb2 = l.AddButton(secondButton.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
+                CommandControl cb2 = l.AddButton(settingsCommand.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
                     ImageSerializer.GetInt32(108) != 0, "", ImageSerializer.GetInt32(112) != 0);
             }
             catch (Exception e)

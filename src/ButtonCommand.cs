@@ -3,7 +3,7 @@ using MELDERIA.TubePipe.Utils;
 
 namespace MELDERIA.TubePipe
 {
-    abstract partial class DockingPaneOptions
+    abstract partial class ButtonCommand
     {
         /// <summary>
         /// Static, so every command derived from this class shares one Application.
@@ -15,12 +15,12 @@ namespace MELDERIA.TubePipe
         /// <summary>
         /// Creates the button with both icons, each turned into an IPictureDisp first.
         /// </summary>
-        protected DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType)
+        protected ButtonCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType)
             : this(displayName, internalName, commandType, clientId, description, tooltip, (object)ImageToPictureConverter.Convert(standardIcon), ImageToPictureConverter.Convert(largeIcon), buttonDisplayType)
         {
         }
 
-        protected DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType)
+        protected ButtonCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType)
             : this(displayName, internalName, commandType, clientId, description, tooltip, System.Type.Missing, System.Type.Missing, buttonDisplayType)
         {
         }
@@ -28,7 +28,7 @@ namespace MELDERIA.TubePipe
         /// <summary>
         /// A click on the button runs the derived command.
         /// </summary>
-        private DockingPaneOptions(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, object standardIcon, object largeIcon, ButtonDisplayEnum buttonDisplayType)
+        private ButtonCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, object standardIcon, object largeIcon, ButtonDisplayEnum buttonDisplayType)
         {
             _buttonDefinition = InventorApplication.CommandManager.ControlDefinitions.AddButtonDefinition(displayName, internalName, commandType, clientId, description, tooltip, standardIcon, largeIcon, buttonDisplayType);
             buttonDefinition_OnExecute_Handler = new ButtonDefinitionSink_OnExecuteEventHandler(buttonDefinition_OnExecute);

@@ -8,17 +8,17 @@ namespace MELDERIA.TubePipe
     /// <summary>
     /// Toolbar command that opens the settings dialog.
     /// </summary>
-    class StreamToken : DockingPaneOptions
+    class SettingsCommand : ButtonCommand
     {
         /// <summary>
         /// Both constructors only pass through to the base. This overload also supplies standard
         /// and large icons.
         /// </summary>
-        public StreamToken(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType) : base(displayName, internalName, commandType, clientId, description, tooltip, standardIcon, largeIcon, buttonDisplayType)
+        public SettingsCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType) : base(displayName, internalName, commandType, clientId, description, tooltip, standardIcon, largeIcon, buttonDisplayType)
         {
         }
 
-        public StreamToken(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType) : base(displayName, internalName, commandType, clientId, description, tooltip, buttonDisplayType)
+        public SettingsCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, ButtonDisplayEnum buttonDisplayType) : base(displayName, internalName, commandType, clientId, description, tooltip, buttonDisplayType)
         {
         }
 
