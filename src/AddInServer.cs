@@ -39,10 +39,10 @@ namespace MELDERIA.TubePipe
             // Both commands are registered under the add-in's own Guid.
             string clientId = typeof(AddInServer).GUID.ToString("B").ToUpper();
             bendTableCommand = new BendTableCommand("Bend Table", "MELDERIA.TubePipe.BendTable", CommandTypesEnum.kNonShapeEditCmdType,
-                clientId, "Puts a bend table of the pipes on the active sheet", "Bend table", LineInfo.NewPipeModule, LineInfo.NewPipeModule,
+                clientId, "Puts a bend table of the pipes on the active sheet", "Bend table", Resources.NewPipeModule, Resources.NewPipeModule,
                 ButtonDisplayEnum.kAlwaysDisplayText);
             settingsCommand = new SettingsCommand("Settings", "MELDERIA.TubePipe.Settings", CommandTypesEnum.kNonShapeEditCmdType,
-                clientId, "Chooses the bend table type", "Bend table settings", LineInfo.NewSettings1, LineInfo.NewSettings1,
+                clientId, "Chooses the bend table type", "Bend table settings", Resources.NewSettings1, Resources.NewSettings1,
                 ButtonDisplayEnum.kAlwaysDisplayText);
 
             userInterfaceEvents = inventorApplication.UserInterfaceManager.UserInterfaceEvents;

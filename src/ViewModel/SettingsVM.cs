@@ -113,11 +113,11 @@ namespace MELDERIA.TubePipe.ViewModel
         {
             if (TableType == TemplateFactory.GetString(959))
             {
-                SelectedTableImage = BitmapImageHelper.ToBitmapImage(LineInfo.Standard1);
+                SelectedTableImage = BitmapImageHelper.ToBitmapImage(Resources.Standard1);
             }
             else
             {
-                SelectedTableImage = BitmapImageHelper.ToBitmapImage(LineInfo.XYZ1);
+                SelectedTableImage = BitmapImageHelper.ToBitmapImage(Resources.XYZ1);
             }
         }
     }
