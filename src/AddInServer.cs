@@ -83,7 +83,7 @@ namespace MELDERIA.TubePipe
                 }
 
                 // The remaining reference count returned here is not used.
-                int e = Marshal.ReleaseComObject(inventorApplication);
+                Marshal.ReleaseComObject(inventorApplication);
                 inventorApplication = null;
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
@@ -130,15 +130,15 @@ namespace MELDERIA.TubePipe
 
                     // settingsCommand goes in before bendTableCommand here, which is the opposite
                     // of the ribbon order.
-                    CommandBarControl cc = commandBar.Controls.AddButton(settingsCommand.ButtonDefinition,
+                    commandBar.Controls.AddButton(settingsCommand.ButtonDefinition,
                         ImageSerializer.GetInt32(68));
-                    CommandBarControl cf = commandBar.Controls.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(72));
+                    commandBar.Controls.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(72));
                     return;
                 }
             }
             catch (Exception e)
             {
-                var result = MessageBox.Show(e.ToString());
+                MessageBox.Show(e.ToString());
             }
         }
 
@@ -170,7 +170,7 @@ namespace MELDERIA.TubePipe
             }
             catch (Exception e)
             {
-                var result = MessageBox.Show(e.ToString());
+                MessageBox.Show(e.ToString());
             }
         }
 
@@ -189,14 +189,14 @@ namespace MELDERIA.TubePipe
                     TemplateFactory.GetString(448), "", ImageSerializer.GetInt32(88) != 0);
                 CommandControls l = ribbonPanel.CommandControls;
                 // bendTableCommand is added before settingsCommand, which sets their order on the panel.
-                CommandControl cb1 = l.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
+                l.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
                     ImageSerializer.GetInt32(96) != 0, "", ImageSerializer.GetInt32(100) != 0);
-                CommandControl cb2 = l.AddButton(settingsCommand.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
+                l.AddButton(settingsCommand.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
                     ImageSerializer.GetInt32(108) != 0, "", ImageSerializer.GetInt32(112) != 0);
             }
             catch (Exception e)
             {
-                System.Windows.Forms.DialogResult result = MessageBox.Show(e.ToString());
+                MessageBox.Show(e.ToString());
             }
         }
     }

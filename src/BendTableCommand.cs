@@ -50,7 +50,7 @@ namespace MELDERIA.TubePipe
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

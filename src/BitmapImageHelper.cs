@@ -25,7 +25,7 @@ namespace MELDERIA.TubePipe
                 bitmapImage.BeginInit();
                 // Save leaves the stream at its end. It is rewound so the bitmap decodes from the
                 // start.
-                long num = memoryStream.Seek(0, SeekOrigin.Begin);
+                memoryStream.Seek(0, SeekOrigin.Begin);
                 bitmapImage.StreamSource = memoryStream;
                 bitmapImage.EndInit();
                 return bitmapImage;

@@ -16,7 +16,7 @@ namespace MELDERIA.TubePipe
         /// Creates the button with both icons, each turned into an IPictureDisp first.
         /// </summary>
         protected ButtonCommand(string displayName, string internalName, CommandTypesEnum commandType, string clientId, string description, string tooltip, System.Drawing.Image standardIcon, System.Drawing.Image largeIcon, ButtonDisplayEnum buttonDisplayType)
-            : this(displayName, internalName, commandType, clientId, description, tooltip, (object)ImageToPictureConverter.Convert(standardIcon), ImageToPictureConverter.Convert(largeIcon), buttonDisplayType)
+            : this(displayName, internalName, commandType, clientId, description, tooltip, ImageToPictureConverter.Convert(standardIcon), ImageToPictureConverter.Convert(largeIcon), buttonDisplayType)
         {
         }
 

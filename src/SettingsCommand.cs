@@ -30,12 +30,12 @@ namespace MELDERIA.TubePipe
         {
             try
             {
-                var result = new Settings().ShowDialog();
+                new Settings().ShowDialog();
             }
             //Catch any excepctions
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message + System.Environment.NewLine + ex.StackTrace, "EBOM Pipe Utility Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

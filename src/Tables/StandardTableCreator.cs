@@ -64,7 +64,7 @@ namespace MELDERIA.TubePipe.Tables
             if (rows != dataRows.Count / StandardTableCreator.ColumnTitles.Length)
                 throw new ApplicationException(TemplateFactory.GetString(1670));
 
-            CustomTable customTable = activeSheet.CustomTables.Add(TemplateFactory.GetString(1601), point, StandardTableCreator.ColumnTitles.Length, rows, ref StandardTableCreator.ColumnTitles,
+            activeSheet.CustomTables.Add(TemplateFactory.GetString(1601), point, StandardTableCreator.ColumnTitles.Length, rows, ref StandardTableCreator.ColumnTitles,
                 dataRows.ToArray(), StandardTableCreator.ColumnWidths, Type.Missing, Type.Missing);
         }
 
@@ -86,7 +86,7 @@ namespace MELDERIA.TubePipe.Tables
 
             table.Delete();
 
-            CustomTable customTable = activeSheet.CustomTables.Add(TemplateFactory.GetString(1601),
+            activeSheet.CustomTables.Add(TemplateFactory.GetString(1601),
                 point, StandardTableCreator.ColumnTitles.Length, rows, ref StandardTableCreator.ColumnTitles, dataRows.ToArray(), StandardTableCreator.ColumnWidths, Type.Missing, Type.Missing);
         }
 

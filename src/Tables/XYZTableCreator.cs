@@ -67,7 +67,7 @@ namespace MELDERIA.TubePipe.Tables
             if (rows != dataRows.Count / XYZTableCreator.ColumnTitles.Length)
                 throw new ApplicationException(TemplateFactory.GetString(1670));
 
-            CustomTable customTable = activeSheet.CustomTables.Add(TemplateFactory.GetString(1865),
+            activeSheet.CustomTables.Add(TemplateFactory.GetString(1865),
                 point, XYZTableCreator.ColumnTitles.Length, rows, ref XYZTableCreator.ColumnTitles, dataRows.ToArray(), XYZTableCreator.ColumnWidths, Type.Missing, Type.Missing);
         }
 
@@ -146,7 +146,7 @@ namespace MELDERIA.TubePipe.Tables
             // untouched.
             table.Delete();
 
-            CustomTable customTable = activeSheet.CustomTables.Add(TemplateFactory.GetString(1865),
+            activeSheet.CustomTables.Add(TemplateFactory.GetString(1865),
                 point, XYZTableCreator.ColumnTitles.Length, rows, ref XYZTableCreator.ColumnTitles, dataRows.ToArray(), XYZTableCreator.ColumnWidths, Type.Missing, Type.Missing);
         }
 

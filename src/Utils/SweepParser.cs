@@ -45,7 +45,7 @@ namespace MELDERIA.TubePipe.Utils
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
                 return null;
             }
         }
