@@ -187,11 +187,11 @@ namespace MELDERIA.TubePipe
                     .RibbonTabs[TemplateFactory.GetString(648)].RibbonPanels;
                 ribbonPanel = panels.Add(TemplateFactory.GetString(263), TemplateFactory.GetString(407),
                     TemplateFactory.GetString(448), "", ImageSerializer.GetInt32(88) != 0);
-                CommandControls l = ribbonPanel.CommandControls;
+                CommandControls commandControls = ribbonPanel.CommandControls;
                 // bendTableCommand is added before settingsCommand, which sets their order on the panel.
-                l.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
+                commandControls.AddButton(bendTableCommand.ButtonDefinition, ImageSerializer.GetInt32(92) != 0,
                     ImageSerializer.GetInt32(96) != 0, "", ImageSerializer.GetInt32(100) != 0);
-                l.AddButton(settingsCommand.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
+                commandControls.AddButton(settingsCommand.ButtonDefinition, ImageSerializer.GetInt32(104) != 0,
                     ImageSerializer.GetInt32(108) != 0, "", ImageSerializer.GetInt32(112) != 0);
             }
             catch (Exception e)

@@ -404,7 +404,7 @@ namespace MELDERIA.TubePipe.Models
 
             //straight line firxed for first
             if (_id == 0 && _rotationIsRelative)
-                return 1.5707963267948966;
+                return Math.PI / 2;
 
             return _rotate;
         }

@@ -19,10 +19,10 @@ namespace MELDERIA.TubePipe.Services
             Document document = null;
             if (drawingDocument.Sheets.Count > ImageSerializer.GetInt32(558))
             {
-                Sheet activeSheet = drawingDocument.Sheets[ImageSerializer.GetInt32(562)];
-                if (activeSheet.DrawingViews.Count > ImageSerializer.GetInt32(566))
+                Sheet sheet = drawingDocument.Sheets[ImageSerializer.GetInt32(562)];
+                if (sheet.DrawingViews.Count > ImageSerializer.GetInt32(566))
                 {
-                    DrawingView drawingView = activeSheet.DrawingViews[ImageSerializer.GetInt32(570)];
+                    DrawingView drawingView = sheet.DrawingViews[ImageSerializer.GetInt32(570)];
                     if (drawingView.ReferencedDocumentDescriptor.ReferencedDocument != null)
                     {
                         document = (Document)drawingView.ReferencedDocumentDescriptor.ReferencedDocument;

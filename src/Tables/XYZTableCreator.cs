@@ -178,13 +178,13 @@ namespace MELDERIA.TubePipe.Tables
         /// </summary>
         private static void AddCoordinates(ref List<string> cells, Point point, List<double> origin)
         {
-            double num1 = RoundAndScale(point.X);
-            double num2 = RoundAndScale(point.Y);
-            double num3 = RoundAndScale(point.Z);
-            cells.Add((num1 - origin[ImageSerializer.GetInt32(449)]).ToString().Replace(TemplateFactory.GetString(1936),
+            double x = RoundAndScale(point.X);
+            double y = RoundAndScale(point.Y);
+            double z = RoundAndScale(point.Z);
+            cells.Add((x - origin[ImageSerializer.GetInt32(449)]).ToString().Replace(TemplateFactory.GetString(1936),
               TemplateFactory.GetString(1939)));
-            cells.Add((num2 - origin[ImageSerializer.GetInt32(453)]).ToString().Replace(TemplateFactory.GetString(1936), TemplateFactory.GetString(1939)));
-            cells.Add((num3 - origin[ImageSerializer.GetInt32(457)]).ToString().Replace(TemplateFactory.GetString(1936), TemplateFactory.GetString(1939)));
+            cells.Add((y - origin[ImageSerializer.GetInt32(453)]).ToString().Replace(TemplateFactory.GetString(1936), TemplateFactory.GetString(1939)));
+            cells.Add((z - origin[ImageSerializer.GetInt32(457)]).ToString().Replace(TemplateFactory.GetString(1936), TemplateFactory.GetString(1939)));
         }
 
         private static string FormatCoordinate(double value)
