@@ -1,7 +1,6 @@
 using System; 
 using System.Collections; 
 using System.Collections.Generic; 
-using System.Windows.Forms; 
 using Inventor; 
 using MELDERIA.TubePipe.Models;
 using Edge = Inventor.Edge; 
